@@ -2,7 +2,7 @@ namespace DalnoZo.Radical {
     public static partial class Pure3D {
         public partial class Chunk : System.ICloneable {
             public static partial class TheSimpsonsHitAndRun {
-                public class RoadData : Pure3D.Chunk.NamedData {
+                public partial class RoadData : Pure3D.Chunk.NamedData {
                     public RoadData() {
                     }
                 }
@@ -572,6 +572,12 @@ namespace DalnoZo.Radical {
                 StatePropFrameControllerData = 134348803,
                 StatePropEventData = 134348804,
                 StatePropCallbackData = 134348805,
+                Raw = 1,
+                RawContainer = 2,
+                SpanableEntity = 3,
+                SceneLighting = 4,
+                RenderSetup = 5,
+                RenderSession = 6,
             }
         }
     }

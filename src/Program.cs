@@ -3,7 +3,6 @@
  * temporary unmanaged memory. It also declares a 196-byte struct whose integer and pointer-sized
  * fields sit at fixed byte offsets within such a block.
  */
-using DalnoZo.Radical.Graphics;
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;

@@ -4,12 +4,7 @@ using System.Diagnostics;
 using System.Reflection;
 using System.Drawing;
 using DalnoZo;
-using DalnoZo.Collections;
-using DalnoZo.Streams;
-using DalnoZo.IO;
-using DalnoZo.IO.Serialization.Xml;
 using SharpDX;
-using SharpDX.Direct3D9;
 
 namespace DalnoZo.Radical
 {

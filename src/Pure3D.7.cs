@@ -1,6 +1,6 @@
 /*
  * Walks a chunk's children in order and lazily yields the Raw chunks found beneath chosen parent
- * types, each finder choosing a different set of parents. FindStoreChunks and FindStoreChunks2 do
+ * types, each finder choosing a different set of parents. FindRawStoreChunks and FindStoreChunks2 do
  * the recursive descent through container nodes, and the other finders decide which direct
  * children to hand them. Every level stops scanning its own child list when it meets BeforeChunk,
  * so only chunks positioned before it in that list are looked at. Some finders also yield the
@@ -15,14 +15,13 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Buffer = SharpDX.Direct3D11.Buffer;
 using Device = SharpDX.Direct3D11.Device;
-using SharpFont;
 using System.Drawing.Imaging;
 
 namespace DalnoZo.Radical
 {
     public static partial class Pure3D
     {
-        public static class References
+        public static partial class References
         {
             /// <summary>
             /// Depth-first and in child order: a Raw child is yielded, RawContainer and
@@ -31,7 +30,7 @@ namespace DalnoZo.Radical
             /// RawContainer{Raw B, BeforeChunk, Raw C}, Raw D] yield A, B, D, because the yield
             /// break in the nested call ends only that nested list and the outer loop carries on.
             /// </summary>
-            public static IEnumerable<Chunk> FindStoreChunks(Chunk Chunk, Chunk BeforeChunk)
+            public static IEnumerable<Chunk> FindRawStoreChunks(Chunk Chunk, Chunk BeforeChunk)
             {
                 foreach (Chunk IChunk in Chunk.Children)
                 {
@@ -44,7 +43,7 @@ namespace DalnoZo.Radical
                     {
                         case Chunk.Types.RawContainer:
                         case Chunk.Types.CollisionVolumeOwner:
-                            foreach (Chunk CChunk in FindStoreChunks(IChunk, BeforeChunk))
+                            foreach (Chunk CChunk in FindRawStoreChunks(IChunk, BeforeChunk))
                                 yield return CChunk;
                             break;
 
@@ -57,7 +56,7 @@ namespace DalnoZo.Radical
 
             /// <summary>
             /// Looks only at direct children; for each drawable, scene, lighting, render or
-            /// collision-volume child it returns the Raw chunks that FindStoreChunks finds beneath
+            /// collision-volume child it returns the Raw chunks that FindRawStoreChunks finds beneath
             /// it, which includes descending into CollisionVolumeOwner nodes. A Raw chunk sitting
             /// directly under Chunk is not returned.
             /// </summary>
@@ -78,7 +77,7 @@ namespace DalnoZo.Radical
                         case Chunk.Types.RenderSetup:
                         case Chunk.Types.RenderSession:
                         case Chunk.Types.CollisionVolume:
-                            foreach (Chunk CChunk in FindStoreChunks(IChunk, BeforeChunk))
+                            foreach (Chunk CChunk in FindRawStoreChunks(IChunk, BeforeChunk))
                                 yield return CChunk;
                             break;
                     }
@@ -115,7 +114,7 @@ namespace DalnoZo.Radical
             }
 
             /// <summary>
-            /// Like FindStoreChunks, but it recurses only through RawContainer children; every
+            /// Like FindRawStoreChunks, but it recurses only through RawContainer children; every
             /// other non-Raw type, CollisionVolumeOwner included, is skipped.
             /// </summary>
             public static IEnumerable<Chunk> FindStoreChunks2(Chunk Chunk, Chunk BeforeChunk)

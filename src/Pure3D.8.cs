@@ -111,7 +111,7 @@ namespace DalnoZo.Radical {
             }
         }
 
-        public static class Utility {
+        public abstract class Utility : DalnoZo.Utility {
             public static Chunk FindChunk(Chunk Parent, Chunk.Types Type, string Name) {
                 return Parent.Children.Find(delegate(Chunk Chunk) {
                     return Chunk.Type == Type && Chunk.Data2 is Chunk.INamedData && String.Equals(((Chunk.INamedData)Chunk.Data2).GetName(), Name, StringComparison.Ordinal);

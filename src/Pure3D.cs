@@ -116,6 +116,16 @@ namespace DalnoZo.Radical
                 return GetTypeName(Type) ?? ("Unknown " + ((uint)Type).ToString("X"));
             }
 
+            public static string GetTypeName(Types Type)
+            {
+                return Enum.IsDefined(typeof(Types), Type) ? Type.ToString() : null;
+            }
+
+            public bool IsResourceAvailable(References.Resources Resource)
+            {
+                return References.IsResource(Resource, Type);
+            }
+
             public long StartPosition;
 
             public Chunk(File File, Types Type, Data Data, Chunk Parent)

@@ -1,20 +1,13 @@
 using System;
 using System.Collections.Generic;
-using SharpDX.Direct3D9;
 using SharpDX;
 using System.Linq;
 using System.IO;
 using System.Xml.Serialization;
 using DalnoZo;
 using DalnoZo.Radical;
-using DalnoZo.Radical.Pure3DAdditions;
-using DalnoZo.Radical.Pure3DAdditions.RenderView;
 using Microsoft.Win32;
-using SharpFont.Demo;
 using System.ComponentModel;
-using SharpFont;
-using BFontTool;
-using SharpFontReplacement;
 using System.Collections;
 using System.Windows.Media;
 

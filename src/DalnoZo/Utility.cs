@@ -11,10 +11,12 @@ using System.Text;
 using System.Windows.Forms;
 using SharpDX;
 using System.Diagnostics;
+using Point = System.Drawing.Point;
+using Rectangle = System.Drawing.Rectangle;
 
 namespace DalnoZo
 {
-	public static class Utility
+	public abstract class Utility
 	{
 		#region Methods
 		public static void WriteZeroTerminatedASCIIString(BinaryWriter Writer, string String, int Length)
@@ -503,9 +505,9 @@ namespace DalnoZo
 		}
 		#endregion
 
-		public static IEnumerable<FieldInfo> GetFieldsInDeclarationOrder(Type Type)
+		public static FieldInfo[] GetFieldsInDeclarationOrder(Type Type)
 		{
-			return Type.GetFields().OrderBy(field => field.MetadataToken);
+			return Type.GetFields().OrderBy(field => field.MetadataToken).ToArray();
 		}
 
 		public static double GetNextPowerOfTwo(double Value)
