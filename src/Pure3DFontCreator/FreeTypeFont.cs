@@ -214,7 +214,7 @@ namespace DalnoZo.Radical.Pure3DFontCreator
             SharpFont.Face PreFace;
             try
             {
-                PreFace = new SharpFont.Face(Program.Library, Path, -1);
+                PreFace = new SharpFont.Face((SharpFont.Library)Program.Library, Path, -1);
             }
             catch (SharpFont.FreeTypeException)
             {
@@ -227,7 +227,7 @@ namespace DalnoZo.Radical.Pure3DFontCreator
                     SharpFont.Face Face;
                     try
                     {
-                        Face = new SharpFont.Face(Program.Library, Path, I);
+                        Face = new SharpFont.Face((SharpFont.Library)Program.Library, Path, I);
                     }
                     catch (SharpFont.FreeTypeException)
                     {
@@ -346,7 +346,7 @@ namespace DalnoZo.Radical.Pure3DFontCreator
             }
             public override Font CreateFont(float Size, float Scale, string Name)
             {
-                var Face = new SharpFont.Face(Program.Library, Path, Index);
+                var Face = new SharpFont.Face((SharpFont.Library)Program.Library, Path, Index);
                 if (Face.CharMap == null)
                 {
                     if (Face.CharmapsCount > 0)
@@ -358,7 +358,7 @@ namespace DalnoZo.Radical.Pure3DFontCreator
             }
             public override Font CreateFont(int Size, float Scale, string Name)
             {
-                var Face = new SharpFont.Face(Program.Library, Path, Index);
+                var Face = new SharpFont.Face((SharpFont.Library)Program.Library, Path, Index);
                 if (Face.CharMap == null)
                 {
                     if (Face.CharmapsCount > 0)

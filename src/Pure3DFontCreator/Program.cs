@@ -47,7 +47,11 @@ namespace DalnoZo.Radical.Pure3DFontCreator
 
 				Application.SetCompatibleTextRenderingDefault(false);
 
-				if (Arguments.Length > 0)
+				if (Arguments.Length > 0 && Array.TrueForAll(Arguments, Argument => Argument.EndsWith(".p3d", StringComparison.OrdinalIgnoreCase)))
+				{
+					EditFonts(Arguments);
+				}
+				else if (Arguments.Length > 0)
 				{
 					CreateFont(Arguments[0]);
 				}

@@ -40,7 +40,7 @@ namespace DalnoZo.Radical.Pure3DFontCreator
 						ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
 				}
 				var Image = ((TextureFont)Font).GetPageImage(PageIndex);
-				var Area = new RectangleF(Point.X, Point.Y, Width, Font.Height);
+				var Area = new RectangleF(Point.X, Point.Y - Font.Baseline, Width, Font.Height);
 				var PixelOffsets = new PointF[3] {
 					new PointF(Area.X, Area.Y),
 					new PointF(Area.X + Area.Width, Area.Y),
