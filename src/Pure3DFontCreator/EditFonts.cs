@@ -77,7 +77,10 @@ namespace DalnoZo.Radical.Pure3DFontCreator
 				}
 			}
 			if (FontList.SelectedItems.Count == 0 && FontList.Items.Count > 0)
+			{
 				FontList.Items[0].Selected = true;
+				ShowFont((Pure3DTextureFont)FontList.Items[0].Tag);
+			}
 			if (Failed.Count > 0)
 				Message.Show("These files are not Pure3D files:\n" + string.Join("\n", Failed), null, Message.Buttons.OK, Message.Icon.Warning, this);
 		}
@@ -93,9 +96,12 @@ namespace DalnoZo.Radical.Pure3DFontCreator
 
 		private void FontList_SelectedIndexChanged(object Sender, EventArgs E)
 		{
-			if (FontList.SelectedItems.Count == 0)
-				return;
-			var Font = (Pure3DTextureFont)FontList.SelectedItems[0].Tag;
+			if (FontList.SelectedItems.Count > 0)
+				ShowFont((Pure3DTextureFont)FontList.SelectedItems[0].Tag);
+		}
+
+		private void ShowFont(Pure3DTextureFont Font)
+		{
 			PagePanel.Controls.Clear();
 			for (int Index = 0; Index < Font.PageCount; Index++)
 			{
