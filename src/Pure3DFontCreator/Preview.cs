@@ -56,7 +56,9 @@ namespace DalnoZo.Radical.Pure3DFontCreator
 				var Glyph = Character != null ? Character.Glyph : Font.GetFallbackGlyph();
 				if (Glyph == null)
 					continue;
-				Glyph.Draw(Graphics, Colour, new PointF(Pen.X + Glyph.LeftBearing, Pen.Y));
+				// A glyph with no width (a space) has nothing to draw.
+				if (Glyph.Width > 0)
+					Glyph.Draw(Graphics, Colour, new PointF(Pen.X + Glyph.LeftBearing, Pen.Y));
 				Pen.X += Glyph.Advance;
 			}
 		}

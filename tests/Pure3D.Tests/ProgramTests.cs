@@ -157,7 +157,7 @@ namespace Pure3DTests
             Assert.Equal(1, ((TextureFont.Glyph)Font.GetCharacter(0xFF).Glyph).PageIndex);
             Assert.Equal(Source.GetCharacter('W').Glyph.Advance, Font.GetCharacter('W').Glyph.Advance);
             Assert.Null(Font.GetCharacter(0x100));
-            foreach (var Text in new[] { "AgW", "\u00FF" })
+            foreach (var Text in new[] { "A gW", "\u00FF" })
             {
                 var Expected = Ink(Source, Text);
                 var Actual = Ink(Font, Text);
