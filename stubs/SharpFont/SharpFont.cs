@@ -8,18 +8,14 @@ namespace SharpFont
 {
 	public class FreeTypeException : Exception
 	{
-		public readonly int Error;
-
 		public FreeTypeException(int Error) : base("FreeType error " + Error)
 		{
-			this.Error = Error;
 		}
 	}
 
 	[Flags]
 	public enum LoadFlags
 	{
-		Default = 0,
 		Color = 1 << 20,
 	}
 
@@ -60,11 +56,6 @@ namespace SharpFont
 		public static explicit operator float(Fixed26Dot6 Value)
 		{
 			return Value.Value / 64f;
-		}
-
-		public static explicit operator double(Fixed26Dot6 Value)
-		{
-			return Value.Value / 64.0;
 		}
 
 		public static Fixed26Dot6 operator +(Fixed26Dot6 A, Fixed26Dot6 B)

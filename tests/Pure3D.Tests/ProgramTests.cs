@@ -129,8 +129,7 @@ namespace Pure3DTests
 
         static string Saved(string Name)
         {
-            var Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + Name);
-            return Path;
+            return System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + Name);
         }
 
         static Pure3DTextureFont ReadTextureFont(string Path)
