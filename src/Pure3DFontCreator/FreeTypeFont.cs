@@ -166,6 +166,7 @@ namespace DalnoZo.Radical.Pure3DFontCreator
         };
                 var SourceRectangle = new RectangleF(0, 0, Bitmap.Width, Bitmap.Height);
                 Graphics.DrawImage(Bitmap, PathPoints, SourceRectangle, GraphicsUnit.Pixel, ImageAttributes);
+                ImageAttributes.Dispose();
             }
             #region IDisposable Support
             private bool disposedValue = false;

@@ -51,6 +51,7 @@ namespace DalnoZo.Radical.Pure3DFontCreator
 					(TopRight.X - BottomLeft.X) * Image.Width,
 					(TopRight.Y - BottomLeft.Y) * Image.Height);
 				Graphics.DrawImage(Image, PixelOffsets, SourceRectangle, GraphicsUnit.Pixel, ImageAttributes);
+				ImageAttributes.Dispose();
 			}
 		}
 		#endregion
