@@ -1,6 +1,6 @@
 /*
  * Reads a block of bytes at a given offset in a byte array into a struct by copying it through
- * temporary unmanaged memory. It also declares a 196-byte struct whose integer and pointer-sized
+ * temporary unmanaged memory. It also declares a 196-byte struct whose four-byte integer
  * fields sit at fixed byte offsets within such a block.
  */
 using System;
@@ -21,8 +21,8 @@ namespace DalnoZo.Radical
             {
                 /// <summary>
                 /// Copies Marshal.SizeOf(T) bytes from buffer, starting at offset, into a new
-                /// unmanaged block, builds a T from that block and then frees it; buffer must hold
-                /// at least offset plus that size bytes, otherwise Marshal.Copy throws.
+                /// unmanaged block, builds a T from that block and then frees it, also when buffer
+                /// holds fewer than offset plus that size bytes and Marshal.Copy throws.
                 /// </summary>
                 public static T ReadStructure<T>(byte[] buffer, int offset)
                 {
@@ -30,10 +30,16 @@ namespace DalnoZo.Radical
                     int size = Marshal.SizeOf(typeof(T));
                     IntPtr ptr = Marshal.AllocHGlobal(size);
 
-                    Marshal.Copy(buffer, offset, ptr, size);
+                    try
+                    {
+                        Marshal.Copy(buffer, offset, ptr, size);
 
-                    ret = Marshal.PtrToStructure(ptr, typeof(T));
-                    Marshal.FreeHGlobal(ptr);
+                        ret = Marshal.PtrToStructure(ptr, typeof(T));
+                    }
+                    finally
+                    {
+                        Marshal.FreeHGlobal(ptr);
+                    }
                     return (T)ret;
                 }
             }
@@ -56,9 +62,9 @@ namespace DalnoZo.Radical
                 [FieldOffset(28)]
                 public int ddsdMipMapCount;
                 [FieldOffset(76)]
-                public IntPtr dwFlags;
+                public int dwFlags;
                 [FieldOffset(80)]
-                public IntPtr dwFourCC;
+                public int dwFourCC;
                 [FieldOffset(84)]
                 public int dwRGBBitCount;
                 [FieldOffset(88)]
@@ -70,7 +76,7 @@ namespace DalnoZo.Radical
                 [FieldOffset(100)]
                 public int dwRGBAlphaBitMask;
                 [FieldOffset(108)]
-                public IntPtr dwTextureStage;
+                public int dwTextureStage;
             }
         }
 

@@ -116,6 +116,18 @@ namespace DalnoZo.Radical
                     return length;
                 }
                 #endregion
+                #region Clone
+                /// <summary>
+                /// Clones this instance.
+                /// </summary>
+                /// <returns>A clone of this instance.</returns>
+                public override object Clone()
+                {
+                    Float1ChannelData clone = (Float1ChannelData)base.Clone();
+                    clone.Values = new List<float>(clone.Values);
+                    return clone;
+                }
+                #endregion
                 #endregion
             }
             /// <summary>
@@ -168,6 +180,18 @@ namespace DalnoZo.Radical
                     long length = base.GetLength();
                     length += 8 * NumFrames; // Array
                     return length;
+                }
+                #endregion
+                #region Clone
+                /// <summary>
+                /// Clones this instance.
+                /// </summary>
+                /// <returns>A clone of this instance.</returns>
+                public override object Clone()
+                {
+                    Float2ChannelData clone = (Float2ChannelData)base.Clone();
+                    clone.Values = new List<SharpDX.Vector2>(clone.Values);
+                    return clone;
                 }
                 #endregion
                 #endregion
@@ -249,6 +273,18 @@ namespace DalnoZo.Radical
                         length += Pure3D.GetLength(History[i]);
                     }
                     return length;
+                }
+                #endregion
+                #region Clone
+                /// <summary>
+                /// Clones this instance.
+                /// </summary>
+                /// <returns>A clone of this instance.</returns>
+                public override object Clone()
+                {
+                    HistoryData clone = (HistoryData)base.Clone();
+                    clone.History = new List<string>(clone.History);
+                    return clone;
                 }
                 #endregion
                 #endregion
@@ -672,6 +708,18 @@ namespace DalnoZo.Radical
                     return length;
                 }
                 #endregion
+                #region Clone
+                /// <summary>
+                /// Clones this instance.
+                /// </summary>
+                /// <returns>A clone of this instance.</returns>
+                public override object Clone()
+                {
+                    IntChannelData clone = (IntChannelData)base.Clone();
+                    clone.Values = new List<uint>(clone.Values);
+                    return clone;
+                }
+                #endregion
                 #endregion
             }
             /// <summary>
@@ -909,6 +957,18 @@ namespace DalnoZo.Radical
                         length += Pure3D.GetLength(Lights[i]);
                     }
                     return length;
+                }
+                #endregion
+                #region Clone
+                /// <summary>
+                /// Clones this instance.
+                /// </summary>
+                /// <returns>A clone of this instance.</returns>
+                public override object Clone()
+                {
+                    LightGroupData clone = (LightGroupData)base.Clone();
+                    clone.Lights = (string[])clone.Lights.Clone();
+                    return clone;
                 }
                 #endregion
                 #endregion

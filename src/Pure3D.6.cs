@@ -358,6 +358,13 @@ namespace DalnoZo.Radical
                             Length += 1;
                             return Length;
                         }
+
+                        public override object Clone()
+                        {
+                            Type9Data NewObject = (Type9Data)base.Clone();
+                            NewObject.Unknown = (string[])NewObject.Unknown.Clone();
+                            return NewObject;
+                        }
                     }
 
                     public class Type10Data : Data
@@ -549,7 +556,7 @@ namespace DalnoZo.Radical
                         int End;
                         do
                         {
-                            Reader.BaseStream.Read( Buffer, 0, 4 );
+                            if( Reader.BaseStream.Read( Buffer, 0, 4 ) < 4 ) throw new EndOfStreamException();
                             if( BigEndian ) Array.Reverse( Buffer );
                             End = Array.IndexOf<byte>( Buffer, (byte)'\0' );
                             Result += Encoding.ASCII.GetString( Buffer, 0, ( End != -1 ? End : Buffer.Length ) );
@@ -736,6 +743,13 @@ namespace DalnoZo.Radical
                         Length += 4;
                         Length += NumPositions * 12;
                         return Length;
+                    }
+
+                    public override object Clone()
+                    {
+                        PathData NewChunk = (PathData)base.Clone();
+                        NewChunk.Positions = (Vector3[])NewChunk.Positions.Clone();
+                        return NewChunk;
                     }
                 }
 

@@ -78,6 +78,12 @@ namespace DalnoZo.Radical {
 
                     return Length;
                 }
+
+                public override Object Clone() {
+                    ChannelData Clone = (ChannelData) base.Clone();
+                    Clone.Frames = new List<UInt16>(Clone.Frames);
+                    return Clone;
+                }
             }
 
             public class CameraData : NamedData {
@@ -463,6 +469,12 @@ namespace DalnoZo.Radical {
 
                     return Length;
                 }
+
+                public override Object Clone() {
+                    ColourChannelData Clone = (ColourChannelData) base.Clone();
+                    Clone.Values = new List<SharpDX.Color>(Clone.Values);
+                    return Clone;
+                }
             }
 
             public class ColourListData : Data {
@@ -706,6 +718,12 @@ namespace DalnoZo.Radical {
 
                     return Length;
                 }
+
+                public override Object Clone() {
+                    CompressedQuaternionChannelData Clone = (CompressedQuaternionChannelData) base.Clone();
+                    Clone.Values = new List<CompressedQuaternion>(Clone.Values);
+                    return Clone;
+                }
             }
 
             public abstract class Data : ICloneable {
@@ -807,6 +825,12 @@ namespace DalnoZo.Radical {
 
                     return Length;
                 }
+
+                public override Object Clone() {
+                    EntityChannelData Clone = (EntityChannelData) base.Clone();
+                    Clone.Values = new List<String>(Clone.Values);
+                    return Clone;
+                }
             }
 
             public partial class BoolChannelData : Data {
@@ -842,6 +866,12 @@ namespace DalnoZo.Radical {
                     Length += NumFrames * 2;
 
                     return Length;
+                }
+
+                public override Object Clone() {
+                    BoolChannelData Clone = (BoolChannelData) base.Clone();
+                    Clone.Frames = new List<UInt16>(Clone.Frames);
+                    return Clone;
                 }
             }
 

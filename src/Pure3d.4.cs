@@ -625,6 +625,13 @@ namespace DalnoZo.Radical
                 {
                     return base.GetLength() + (this.NumFrames * 4 * 4);
                 }
+                
+                public override object Clone()
+                {
+                    QuaternionChannelData Clone = (QuaternionChannelData)base.Clone();
+                    Clone.Values = new List<Quaternion>(Clone.Values);
+                    return Clone;
+                }
             }
             
             public partial class ReflectionData : Data

@@ -224,6 +224,13 @@ namespace DalnoZo.Radical
 						return length;
 					}
 
+					public override object Clone()
+					{
+						ATCData clone = (ATCData)base.Clone();
+						clone.Entries = clone.Entries.ConvertAll(entry => (Entry)entry.Clone());
+						return clone;
+					}
+
 					public class Entry : ICloneable
 					{
 						[Data.Name("Sound resource data name")]

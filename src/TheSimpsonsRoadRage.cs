@@ -272,6 +272,13 @@ namespace DalnoZo.Radical
 					{
 						return base.GetLength() + Pure3D.GetLength(Type) + 4L + 12L * Positions.Length + 4L + 12L;
 					}
+
+					public override object Clone()
+					{
+						TriggerVolume2Data clone = (TriggerVolume2Data)base.Clone();
+						clone.Positions = (Vector3[])Positions.Clone();
+						return clone;
+					}
 				}
 			}
 		}

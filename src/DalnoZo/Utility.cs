@@ -545,7 +545,7 @@ namespace DalnoZo
 		{
 			for (int i = 0; i < String.Length; i++)
 			{
-				if (String[i] >= 0xD800 && String[i] <= 0xDBFF && String[i + 1] >= 0xDC00 && String[i + 1] <= 0xDFFF) // surrogate pair
+				if (String[i] >= 0xD800 && String[i] <= 0xDBFF && i + 1 < String.Length && String[i + 1] >= 0xDC00 && String[i + 1] <= 0xDFFF) // surrogate pair
 				{
 					yield return decode_utf16_pair(new ushort[] { String[i], String[i + 1] });
 					i++;

@@ -107,6 +107,8 @@ namespace Pure3DTests
             Assert.Throws<FileLoadException>(() => Read(Join(new[] { U32(0x503344FF, 12, 12) })));
             Assert.Throws<FileLoadException>(() => Read(Compress(U32(0x503344FF, 12, 12))));
             Assert.Throws<FileLoadException>(() => Read(Encoding.ASCII.GetBytes("not a Pure3D file")));
+            // A file that ends inside a locator's interior name, which has no terminator yet.
+            Assert.Throws<EndOfStreamException>(() => Read(FileBytes(ChunkBytes(Types.Locator, Join(new[] { Str("L"), U32(7, 3), Encoding.ASCII.GetBytes("abcd") })))));
         }
 
         [Fact]
@@ -226,6 +228,9 @@ namespace Pure3DTests
             ((Chunk.TextureFontData)Clone.Data2).Name = "Other";
             ((Chunk.ImageDataData)Clone.Children[0].Children[0].Children[0].Data2).ImageData[0] = 99;
             ((Chunk.TextureGlyphListData)Clone.Children[1].Data2).Glyphs.Clear();
+            var Channel = (Chunk.Float1ChannelData)((Chunk)File.RootChunk.Children[2].Clone()).Data2;
+            Channel.Frames[0] = 8;
+            Channel.Values[0] = 2.5f;
             Assert.Equal(Sample, Save(File));
         }
     }
