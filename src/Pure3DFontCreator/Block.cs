@@ -34,19 +34,18 @@ namespace DalnoZo.Radical.Pure3DFontCreator {
                     Line = Line.Substring(0, CommentIndex);
                 }
                 if (Line.Length > 0) {
-                    int Index = Line.IndexOf("..");
-                    if (Index == -1) {
+                    int DotsIndex = Line.IndexOf("..");
+                    if (DotsIndex == -1) {
                         throw new FormatException();
                     }
-                    int StartCode = Int32.Parse(Line.Substring(0, Index), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture);
-                    int Index2 = Index + 2;
-                    int Index3 = Line.IndexOf("; ", Index2);
-                    if (Index3 == -1) {
+                    int StartCode = Int32.Parse(Line.Substring(0, DotsIndex), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture);
+                    int EndCodeIndex = DotsIndex + 2;
+                    int SemicolonIndex = Line.IndexOf("; ", EndCodeIndex);
+                    if (SemicolonIndex == -1) {
                         throw new FormatException();
                     }
-                    int EndCode = Int32.Parse(Line.Substring(Index2, Index3 - Index2), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture);
-                    int Index4 = Index3 + 2;
-                    string BlockName = Line.Substring(Index4);
+                    int EndCode = Int32.Parse(Line.Substring(EndCodeIndex, SemicolonIndex - EndCodeIndex), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture);
+                    string BlockName = Line.Substring(SemicolonIndex + 2);
                     Blocks.Add(new Block(StartCode, EndCode, BlockName));
                 }
             }

@@ -128,7 +128,7 @@ namespace DalnoZo.Radical.Pure3DFontCreator
 			var Typeface = (FontFamily.Typeface)TypefaceList.SelectedItem;
 			if (Typeface == null)
 				return;
-			var FixedSizes = !Typeface.IsScalable2 && Typeface.AvailableSizes != null;
+			var FixedSizes = !Typeface.HasOutlines && Typeface.AvailableSizes != null;
 			SizeList.Items.Clear();
 			if (FixedSizes)
 				SizeList.Items.AddRange(Typeface.AvailableSizes.Cast<object>().ToArray());
@@ -148,7 +148,7 @@ namespace DalnoZo.Radical.Pure3DFontCreator
 			var Typeface = (FontFamily.Typeface)TypefaceList.SelectedItem;
 			if (Typeface != null)
 			{
-				if (Typeface.IsScalable2)
+				if (Typeface.HasOutlines)
 					SelectedFont = Typeface.CreateFont((float)SizeNumber.Value, (float)ScaleNumber.Value, NameText.Text);
 				else if (SizeList.SelectedIndex >= 0)
 					SelectedFont = Typeface.CreateFont(SizeList.SelectedIndex, (float)ScaleNumber.Value, NameText.Text);

@@ -34,7 +34,7 @@ namespace DalnoZo.Radical.Pure3DFontCreator {
                 get;
             }
 
-            public abstract bool IsScalable2 {
+            public abstract bool HasOutlines {
                 get;
             }
 

@@ -17,11 +17,11 @@ namespace DalnoZo.Radical.Pure3DFontCreator
         public override string Name { get; }
         public override float Height { get; }
         public override float Baseline { get; }
-        private float Scale2;
+        private float MetricsScale;
         /// <summary>
         /// -1 = scalable
         /// </summary>
-        private int Size2;
+        private int SizeIndex;
         public FreeTypeFont(SharpFont.Face Face, bool DisposeFace, float Size, float Scale, string Name)
         {
             this.Face = Face;
@@ -30,39 +30,39 @@ namespace DalnoZo.Radical.Pure3DFontCreator
             this.Scale = Scale;
             this.Name = Name;
 
-            this.Size2 = -1;
+            this.SizeIndex = -1;
             SetSize();
 
-            this.Height = (float)this.Face.Size.Metrics.Height / Scale2;
-            this.Baseline = (float)(this.Face.Size.Metrics.Height + this.Face.Size.Metrics.Descender) / Scale2;
+            this.Height = (float)this.Face.Size.Metrics.Height / MetricsScale;
+            this.Baseline = (float)(this.Face.Size.Metrics.Height + this.Face.Size.Metrics.Descender) / MetricsScale;
         }
         public FreeTypeFont(SharpFont.Face Face, bool DisposeFace, int Size, float Scale, string Name)
         {
             this.Face = Face;
             this.DisposeFace = DisposeFace;
-            this.Size2 = Size;
+            this.SizeIndex = Size;
             this.Scale = Scale;
             this.Name = Name;
-            this.Size = (float)this.Face.AvailableSizes[this.Size2].Size;
+            this.Size = (float)this.Face.AvailableSizes[this.SizeIndex].Size;
 
             SetSize();
 
-            this.Height = (float)this.Face.Size.Metrics.Height / Scale2;
-            this.Baseline = (float)(this.Face.Size.Metrics.Height + this.Face.Size.Metrics.Descender) / Scale2;
+            this.Height = (float)this.Face.Size.Metrics.Height / MetricsScale;
+            this.Baseline = (float)(this.Face.Size.Metrics.Height + this.Face.Size.Metrics.Descender) / MetricsScale;
         }
         private void SetSize()
         {
-            if (this.Size2 != -1)
+            if (this.SizeIndex != -1)
             {
-                this.Face.SelectSize(this.Size2);
-                this.Scale2 = (float)this.Face.AvailableSizes[this.Size2].Size / Size;
+                this.Face.SelectSize(this.SizeIndex);
+                this.MetricsScale = (float)this.Face.AvailableSizes[this.SizeIndex].Size / Size;
             }
             else
             {
                 if (this.Face.IsScalable)
                 {
                     Face.SetCharSize((SharpFont.Fixed26Dot6)(this.Size * this.Scale), (SharpFont.Fixed26Dot6)(this.Size * this.Scale), 0, 0);
-                    this.Scale2 = this.Scale;
+                    this.MetricsScale = this.Scale;
                 }
                 else System.Diagnostics.Debugger.Break();
             }
@@ -132,11 +132,11 @@ namespace DalnoZo.Radical.Pure3DFontCreator
                     this.Bitmap = Font.Face.Glyph.Bitmap.ToGdipBitmap(System.Drawing.Color.White);
                 else
                     this.Bitmap = null;
-                this.LeftBearing = (float)Font.Face.Glyph.Metrics.HorizontalBearingX / Font.Scale2;
-                this.Width = (float)Font.Face.Glyph.Metrics.Width / Font.Scale2;
-                this.Advance = (float)Font.Face.Glyph.Metrics.HorizontalAdvance / Font.Scale2;
-                this.Height = (float)Font.Face.Glyph.Metrics.Height / Font.Scale2;
-                this.HorizontalBearingY = (float)Font.Face.Glyph.Metrics.HorizontalBearingY / Font.Scale2;
+                this.LeftBearing = (float)Font.Face.Glyph.Metrics.HorizontalBearingX / Font.MetricsScale;
+                this.Width = (float)Font.Face.Glyph.Metrics.Width / Font.MetricsScale;
+                this.Advance = (float)Font.Face.Glyph.Metrics.HorizontalAdvance / Font.MetricsScale;
+                this.Height = (float)Font.Face.Glyph.Metrics.Height / Font.MetricsScale;
+                this.HorizontalBearingY = (float)Font.Face.Glyph.Metrics.HorizontalBearingY / Font.MetricsScale;
             }
             public override RectangleF Bounds
             {
@@ -157,15 +157,14 @@ namespace DalnoZo.Radical.Pure3DFontCreator
                 new float[]{0,0,0,Colour.A/255f,0},
                 new float[]{0,0,0,0,1},
             }), ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
-                var Bitmap = this.Bitmap;
                 var Rectangle = new RectangleF(Point.X, Point.Y - HorizontalBearingY, Width, Height);
-                var PathPoints = new[] {
+                var DestinationPoints = new[] {
             new PointF(Rectangle.X, Rectangle.Y),
             new PointF(Rectangle.X+Rectangle.Width, Rectangle.Y),
             new PointF(Rectangle.X, Rectangle.Y+Rectangle.Height),
         };
                 var SourceRectangle = new RectangleF(0, 0, Bitmap.Width, Bitmap.Height);
-                Graphics.DrawImage(Bitmap, PathPoints, SourceRectangle, GraphicsUnit.Pixel, ImageAttributes);
+                Graphics.DrawImage(Bitmap, DestinationPoints, SourceRectangle, GraphicsUnit.Pixel, ImageAttributes);
                 ImageAttributes.Dispose();
             }
             #region IDisposable Support
@@ -308,7 +307,7 @@ namespace DalnoZo.Radical.Pure3DFontCreator
         }
         public class Typeface : FontFamily.Typeface
         {
-            public override bool IsScalable2 { get; }
+            public override bool HasOutlines { get; }
             public override FontFamily.Typeface.AvailableSize[] AvailableSizes { get; }
             private readonly FreeTypeFontFamily FontFamily;
             private readonly string Name;
@@ -334,7 +333,7 @@ namespace DalnoZo.Radical.Pure3DFontCreator
                         CharCode = Face.GetNextChar(CharCode, out GlyphIndex);
                     }
                 }
-                this.IsScalable2 = Face.IsScalable;
+                this.HasOutlines = Face.IsScalable;
                 if (Face.HasFixedSizes)
                 {
                     var AvailableSizes = new List<FontFamily.Typeface.AvailableSize>();

@@ -30,7 +30,7 @@ namespace DalnoZo.Radical.Pure3DFontCreator
 			Application.Run(MainForm);
 		}
 
-		static void Main2(string[] Arguments)
+		static void Run(string[] Arguments)
 		{
 			try
 			{
@@ -75,7 +75,7 @@ namespace DalnoZo.Radical.Pure3DFontCreator
 			AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
 			AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
 			Application.SetUnhandledExceptionMode(UnhandledExceptionMode.ThrowException);
-			Main2(Arguments);
+			Run(Arguments);
 		}
 
 		static void Application_ThreadException(object sender, System.Threading.ThreadExceptionEventArgs e)

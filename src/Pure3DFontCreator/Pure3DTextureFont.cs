@@ -95,21 +95,21 @@ namespace DalnoZo.Radical.Pure3DFontCreator
 
         protected class Glyph : TextureFont.Glyph, Font.ICharacter
         {
-            public readonly Pure3D.Chunk.TextureGlyphListData.Glyph Glyph2;
+            public readonly Pure3D.Chunk.TextureGlyphListData.Glyph GlyphRecord;
             public int Code { get; }
 
             public Glyph(Pure3DTextureFont LoadedTextureFont, Pure3D.Chunk.TextureGlyphListData.Glyph Glyph, int Code) : base(LoadedTextureFont)
             {
-                this.Glyph2 = Glyph;
+                this.GlyphRecord = Glyph;
                 this.Code = Code;
             }
 
-            public override int PageIndex { get { return Glyph2.TextureNum; } }
-            public override System.Drawing.PointF BottomLeft { get { return new System.Drawing.PointF(Glyph2.BottomLeft.X, Glyph2.BottomLeft.Y); } }
-            public override System.Drawing.PointF TopRight { get { return new System.Drawing.PointF(Glyph2.TopRight.X, Glyph2.TopRight.Y); } }
-            public override float LeftBearing { get { return Glyph2.LeftBearing; } }
-            public override float Width { get { return Glyph2.Width; } }
-            public override float Advance { get { return Glyph2.Advance; } }
+            public override int PageIndex { get { return GlyphRecord.TextureNum; } }
+            public override System.Drawing.PointF BottomLeft { get { return new System.Drawing.PointF(GlyphRecord.BottomLeft.X, GlyphRecord.BottomLeft.Y); } }
+            public override System.Drawing.PointF TopRight { get { return new System.Drawing.PointF(GlyphRecord.TopRight.X, GlyphRecord.TopRight.Y); } }
+            public override float LeftBearing { get { return GlyphRecord.LeftBearing; } }
+            public override float Width { get { return GlyphRecord.Width; } }
+            public override float Advance { get { return GlyphRecord.Advance; } }
             Font.IGlyph Font.ICharacter.Glyph { get { return this; } }
             public override System.Drawing.RectangleF Bounds { get { return new System.Drawing.RectangleF(0, -this.Font.Baseline, this.Width, this.Font.Height); } }
         }

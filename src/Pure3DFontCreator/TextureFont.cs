@@ -41,7 +41,7 @@ namespace DalnoZo.Radical.Pure3DFontCreator
 				}
 				var Image = ((TextureFont)Font).GetPageImage(PageIndex);
 				var Area = new RectangleF(Point.X, Point.Y - Font.Baseline, Width, Font.Height);
-				var PixelOffsets = new PointF[3] {
+				var DestinationPoints = new PointF[3] {
 					new PointF(Area.X, Area.Y),
 					new PointF(Area.X + Area.Width, Area.Y),
 					new PointF(Area.X, Area.Y + Area.Height) };
@@ -50,7 +50,7 @@ namespace DalnoZo.Radical.Pure3DFontCreator
 					(1 - TopRight.Y) * Image.Height,
 					(TopRight.X - BottomLeft.X) * Image.Width,
 					(TopRight.Y - BottomLeft.Y) * Image.Height);
-				Graphics.DrawImage(Image, PixelOffsets, SourceRectangle, GraphicsUnit.Pixel, ImageAttributes);
+				Graphics.DrawImage(Image, DestinationPoints, SourceRectangle, GraphicsUnit.Pixel, ImageAttributes);
 				ImageAttributes.Dispose();
 			}
 		}

@@ -63,7 +63,7 @@ namespace DalnoZo.Radical.Pure3DFontCreator
                     return true;
                 }
             }
-            public override bool IsScalable2
+            public override bool HasOutlines
             {
                 get
                 {

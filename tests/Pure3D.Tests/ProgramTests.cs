@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Pure3DTests
 {
-    // The windows as Program starts them, with FreeType loaded as Program.Main2 does it; the
+    // The windows as Program starts them, with FreeType loaded as Program.Run does it; the
     // system font list comes from MONO_REGISTRY_PATH (stubs/registry).
     public class ProgramTests
     {
