@@ -273,8 +273,8 @@ namespace DalnoZo
                                 if (object.Equals(Child, BeforeChunk))
                                     yield break;
 
-                                foreach (var Child2 in FindStoreChunks(Child, BeforeChunk))
-                                    yield return Child2;
+                                foreach (var Descendant in FindStoreChunks(Child, BeforeChunk))
+                                    yield return Descendant;
                             }
                             break;
                     }
@@ -375,15 +375,15 @@ namespace DalnoZo
                         // The callback gets the kind, the name, the referencing chunk, the field
                         // name and the ignore-missing flag. It alone decides what happens to a
                         // name it cannot resolve, and a null result ends this reference quietly.
-                        var Found2 = FindChunkCallback(Resource, Name, Chunk, FieldName, IgnoreMissing);
+                        var Target = FindChunkCallback(Resource, Name, Chunk, FieldName, IgnoreMissing);
 
-                        if (Found2 != null)
+                        if (Target != null)
                         {
                             // Passing the same Found set means a target that was already walked,
                             // or that refers back to a chunk on the current path, yields nothing
                             // again.
-                            foreach (var ReferencedChunk2 in FindReferencedChunks(Found2, FindChunkCallback, Found))
-                                yield return ReferencedChunk2;
+                            foreach (var ReferencedChunk in FindReferencedChunks(Target, FindChunkCallback, Found))
+                                yield return ReferencedChunk;
                         }
                     }
                 }
@@ -442,8 +442,8 @@ namespace DalnoZo
                     // again here.
                     foreach (var ChildChunk in Chunk.Children)
                     {
-                        foreach (var ChildChunk2 in FindReferencedChunks(ChildChunk, FindChunkCallback, Found))
-                            yield return ChildChunk2;
+                        foreach (var ReferencedChunk in FindReferencedChunks(ChildChunk, FindChunkCallback, Found))
+                            yield return ReferencedChunk;
                     }
                 }
             }
