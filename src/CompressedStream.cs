@@ -52,10 +52,10 @@ namespace DalnoZo.Radical
 					{
 						if (Source[SourceIndex] == 0x0)
 						{
-							byte bl1 = 0x0;
-							while (bl1 == 0x0)
+							byte NextByte = 0x0;
+							while (NextByte == 0x0)
 							{
-								bl1 = Source[++SourceIndex];
+								NextByte = Source[++SourceIndex];
 								length += 0xFF;
 							}
 						}
@@ -82,17 +82,17 @@ namespace DalnoZo.Radical
 						length = 0xF;
 						if (Source[SourceIndex] == 0x0)
 						{
-							byte bl1 = 0x0;
-							while (bl1 == 0x0)
+							byte NextByte = 0x0;
+							while (NextByte == 0x0)
 							{
-								bl1 = Source[++SourceIndex];
+								NextByte = Source[++SourceIndex];
 								length += 0xFF;
 							}
 						}
 						length += Source[SourceIndex++];
 					}
-					int d = (DestinationIndex - (head / 0x10 + (0x10 * Source[SourceIndex++])));
-					if (d < 0)
+					int CopyIndex = (DestinationIndex - (head / 0x10 + (0x10 * Source[SourceIndex++])));
+					if (CopyIndex < 0)
 						throw new InvalidDataException("Compressed block is corrupt");
 					CheckBlockRange(DestinationIndex, length, DestinationEnd);
 					CheckBlockRange(DestinationIndex, Math.Max(length / 4, 1) * 4 + length % 4, DestinationEnd);
@@ -100,14 +100,14 @@ namespace DalnoZo.Radical
 					int unroll = length / 4;
 					do
 					{
-						Destination[DestinationIndex++] = Destination[d++];
-						Destination[DestinationIndex++] = Destination[d++];
-						Destination[DestinationIndex++] = Destination[d++];
-						Destination[DestinationIndex++] = Destination[d++];
+						Destination[DestinationIndex++] = Destination[CopyIndex++];
+						Destination[DestinationIndex++] = Destination[CopyIndex++];
+						Destination[DestinationIndex++] = Destination[CopyIndex++];
+						Destination[DestinationIndex++] = Destination[CopyIndex++];
 						--unroll;
 					} while (unroll > 0);
-					for (int l1 = length % 4; l1 != 0; l1--)
-						Destination[DestinationIndex++] = Destination[d++];
+					for (int Remainder = length % 4; Remainder != 0; Remainder--)
+						Destination[DestinationIndex++] = Destination[CopyIndex++];
 					i += length;
 				}
 			}

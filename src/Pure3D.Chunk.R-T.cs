@@ -49,7 +49,6 @@ namespace DalnoZo.Radical
                         LengthFieldAttribute LengthAttribute = (LengthFieldAttribute)Field.GetCustomAttributes(typeof(LengthFieldAttribute), true)[0];
                         uint Length = (uint)Field.DeclaringType.GetField(LengthAttribute.Name).GetValue(Object);
                         Array Values = (Array)Value;
-                        Type ElementType = ValueType.GetElementType();
 
                         long LongLength = Values.GetLongLength(0);
                         Trace.Assert(Length == LongLength);

@@ -155,7 +155,6 @@ namespace DalnoZo.Radical {
 
             public static Image CreateTextureChunkImage(Chunk TextureChunk) {
                 Chunk ImageChunk = Utility.FindChunk(TextureChunk, Chunk.Types.Image);
-                Chunk.ImageData ImageData = (Chunk.ImageData)ImageChunk.Data2;
                 // The image reads from the stream for its whole life, so the stream stays open.
                 MemoryStream MemoryStream = new MemoryStream(((Chunk.ImageDataData)Utility.FindChunk(ImageChunk, Chunk.Types.ImageData).Data2).ImageData);
                 return Image.FromStream(MemoryStream);

@@ -32,23 +32,23 @@ namespace DalnoZo.Radical
             /// </summary>
             public static IEnumerable<Chunk> FindRawStoreChunks(Chunk Chunk, Chunk BeforeChunk)
             {
-                foreach (Chunk IChunk in Chunk.Children)
+                foreach (Chunk Child in Chunk.Children)
                 {
                     // Ends this level's scan, so no sibling after BeforeChunk is examined or
                     // returned.
-                    if (IChunk == BeforeChunk)
+                    if (Child == BeforeChunk)
                         yield break;
 
-                    switch (IChunk.Type)
+                    switch (Child.Type)
                     {
                         case Chunk.Types.RawContainer:
                         case Chunk.Types.CollisionVolumeOwner:
-                            foreach (Chunk CChunk in FindRawStoreChunks(IChunk, BeforeChunk))
-                                yield return CChunk;
+                            foreach (Chunk RawChunk in FindRawStoreChunks(Child, BeforeChunk))
+                                yield return RawChunk;
                             break;
 
                         case Chunk.Types.Raw:
-                            yield return IChunk;
+                            yield return Child;
                             break;
                     }
                 }
@@ -62,12 +62,12 @@ namespace DalnoZo.Radical
             /// </summary>
             public static IEnumerable<Chunk> FindDataChunks(Chunk Chunk, Chunk BeforeChunk)
             {
-                foreach (Chunk IChunk in Chunk.Children)
+                foreach (Chunk Child in Chunk.Children)
                 {
-                    if (IChunk == BeforeChunk)
+                    if (Child == BeforeChunk)
                         yield break;
 
-                    switch (IChunk.Type)
+                    switch (Child.Type)
                     {
                         case Chunk.Types.CompositeDrawable:
                         case Chunk.Types.SpanableEntity:
@@ -77,8 +77,8 @@ namespace DalnoZo.Radical
                         case Chunk.Types.RenderSetup:
                         case Chunk.Types.RenderSession:
                         case Chunk.Types.CollisionVolume:
-                            foreach (Chunk CChunk in FindRawStoreChunks(IChunk, BeforeChunk))
-                                yield return CChunk;
+                            foreach (Chunk RawChunk in FindRawStoreChunks(Child, BeforeChunk))
+                                yield return RawChunk;
                             break;
                     }
                 }
@@ -90,12 +90,12 @@ namespace DalnoZo.Radical
             /// </summary>
             public static IEnumerable<Chunk> FindColourChunks(Chunk Chunk, Chunk BeforeChunk)
             {
-                foreach (Chunk IChunk in Chunk.Children)
+                foreach (Chunk Child in Chunk.Children)
                 {
-                    if (IChunk == BeforeChunk)
+                    if (Child == BeforeChunk)
                         yield break;
 
-                    switch (IChunk.Type)
+                    switch (Child.Type)
                     {
                         case Chunk.Types.CompositeDrawable:
                         case Chunk.Types.OldBillboardQuadGroup:
@@ -106,8 +106,8 @@ namespace DalnoZo.Radical
                         case Chunk.Types.SceneLighting:
                         case Chunk.Types.RenderSetup:
                         case Chunk.Types.RenderSession:
-                            foreach (Chunk CChunk in FindStoreChunks2(IChunk, BeforeChunk))
-                                yield return CChunk;
+                            foreach (Chunk RawChunk in FindStoreChunks2(Child, BeforeChunk))
+                                yield return RawChunk;
                             break;
                     }
                 }
@@ -119,19 +119,19 @@ namespace DalnoZo.Radical
             /// </summary>
             public static IEnumerable<Chunk> FindStoreChunks2(Chunk Chunk, Chunk BeforeChunk)
             {
-                foreach (Chunk IChunk in Chunk.Children)
+                foreach (Chunk Child in Chunk.Children)
                 {
-                    if (IChunk == BeforeChunk)
+                    if (Child == BeforeChunk)
                         yield break;
 
-                    switch (IChunk.Type)
+                    switch (Child.Type)
                     {
                         case Chunk.Types.RawContainer:
-                            foreach (Chunk CChunk in FindStoreChunks2(IChunk, BeforeChunk))
-                                yield return CChunk;
+                            foreach (Chunk RawChunk in FindStoreChunks2(Child, BeforeChunk))
+                                yield return RawChunk;
                             break;
                         case Chunk.Types.Raw:
-                            yield return IChunk;
+                            yield return Child;
                             break;
                     }
                 }
@@ -143,26 +143,26 @@ namespace DalnoZo.Radical
             /// </summary>
             public static IEnumerable<Chunk> FindBillboardChunks(Chunk Chunk, Chunk BeforeChunk)
             {
-                foreach (Chunk IChunk in Chunk.Children)
+                foreach (Chunk Child in Chunk.Children)
                 {
-                    if (IChunk == BeforeChunk)
+                    if (Child == BeforeChunk)
                         yield break;
 
-                    switch (IChunk.Type)
+                    switch (Child.Type)
                     {
                         case Chunk.Types.CompositeDrawable:
-                            foreach (Chunk CChunk in FindStoreChunks2(IChunk, BeforeChunk))
-                                yield return CChunk;
+                            foreach (Chunk RawChunk in FindStoreChunks2(Child, BeforeChunk))
+                                yield return RawChunk;
                             break;
 
                         case Chunk.Types.OldFrameController:
-                            foreach (Chunk CChunk in FindStoreChunks2(IChunk, BeforeChunk))
-                                yield return CChunk;
+                            foreach (Chunk RawChunk in FindStoreChunks2(Child, BeforeChunk))
+                                yield return RawChunk;
                             break;
 
                         case Chunk.Types.OldBillboardQuadGroup:
-                            foreach (Chunk CChunk in FindStoreChunks2(IChunk, BeforeChunk))
-                                yield return CChunk;
+                            foreach (Chunk RawChunk in FindStoreChunks2(Child, BeforeChunk))
+                                yield return RawChunk;
                             break;
                     }
                 }
@@ -179,26 +179,26 @@ namespace DalnoZo.Radical
             /// </summary>
             public static IEnumerable<Chunk> FindTextureChunks(Chunk Chunk, Chunk BeforeChunk)
             {
-                foreach (Chunk IChunk in Chunk.Children)
+                foreach (Chunk Child in Chunk.Children)
                 {
-                    if (IChunk == BeforeChunk)
+                    if (Child == BeforeChunk)
                         yield break;
 
-                    switch (IChunk.Type)
+                    switch (Child.Type)
                     {
                         case Chunk.Types.CompositeDrawable:
-                            foreach (Chunk CChunk in FindStoreChunks2(IChunk, BeforeChunk))
-                                yield return CChunk;
+                            foreach (Chunk RawChunk in FindStoreChunks2(Child, BeforeChunk))
+                                yield return RawChunk;
                             break;
 
                         case Chunk.Types.OldBillboardQuadGroup:
-                            foreach (Chunk CChunk in FindStoreChunks2(IChunk, BeforeChunk))
-                                yield return CChunk;
+                            foreach (Chunk RawChunk in FindStoreChunks2(Child, BeforeChunk))
+                                yield return RawChunk;
                             break;
 
                         case Chunk.Types.Mesh:
-                            foreach (Chunk CChunk in FindStoreChunks2(IChunk, BeforeChunk))
-                                yield return CChunk;
+                            foreach (Chunk RawChunk in FindStoreChunks2(Child, BeforeChunk))
+                                yield return RawChunk;
                             break;
                     }
                 }
@@ -210,21 +210,21 @@ namespace DalnoZo.Radical
             /// </summary>
             public static IEnumerable<Chunk> FindPostCorrectChunks(Chunk Chunk, Chunk BeforeChunk)
             {
-                foreach (Chunk IChunk in Chunk.Children)
+                foreach (Chunk Child in Chunk.Children)
                 {
-                    if (IChunk == BeforeChunk)
+                    if (Child == BeforeChunk)
                         yield break;
 
-                    switch (IChunk.Type)
+                    switch (Child.Type)
                     {
                         case Chunk.Types.CompositeDrawable:
-                            foreach (Chunk CChunk in FindStoreChunks2(IChunk, BeforeChunk))
-                                yield return CChunk;
+                            foreach (Chunk RawChunk in FindStoreChunks2(Child, BeforeChunk))
+                                yield return RawChunk;
                             break;
 
                         case Chunk.Types.CollisionObject:
-                            foreach (Chunk CChunk in FindStoreChunks2(IChunk, BeforeChunk))
-                                yield return CChunk;
+                            foreach (Chunk RawChunk in FindStoreChunks2(Child, BeforeChunk))
+                                yield return RawChunk;
                             break;
                     }
                 }
@@ -245,24 +245,24 @@ namespace DalnoZo.Radical
                 // stays null if there was none.
                 Chunk TextureChunk = null;
 
-                foreach (Chunk IChunk in Chunk.Children)
+                foreach (Chunk Child in Chunk.Children)
                 {
-                    if (IChunk == BeforeChunk)
+                    if (Child == BeforeChunk)
                         yield break;
 
-                    switch (IChunk.Type)
+                    switch (Child.Type)
                     {
                         case Chunk.Types.CompositeDrawable:
-                            TextureChunk = IChunk;
+                            TextureChunk = Child;
                             break;
 
                         case Chunk.Types.OldBillboardQuadGroup:
-                            foreach (Chunk CChunk in FindStoreChunks2(IChunk, BeforeChunk))
-                                yield return CChunk;
+                            foreach (Chunk RawChunk in FindStoreChunks2(Child, BeforeChunk))
+                                yield return RawChunk;
                             break;
 
                         case Chunk.Types.OldFrameController:
-                            TextureChunk = IChunk;
+                            TextureChunk = Child;
                             break;
                     }
                 }
@@ -270,8 +270,8 @@ namespace DalnoZo.Radical
                 // Reached only when the scan finished without meeting BeforeChunk, so the
                 // remembered chunk's results always follow the billboard results.
                 if (TextureChunk != null)
-                    foreach (Chunk CChunk in FindStoreChunks2(TextureChunk, BeforeChunk))
-                        yield return CChunk;
+                    foreach (Chunk RawChunk in FindStoreChunks2(TextureChunk, BeforeChunk))
+                        yield return RawChunk;
 
                 yield return Chunk;
             }
@@ -283,28 +283,28 @@ namespace DalnoZo.Radical
             /// </summary>
             public static IEnumerable<Chunk> FindTexturePackerChunks(Chunk Chunk, Chunk BeforeChunk)
             {
-                foreach (Chunk IChunk in Chunk.Children)
+                foreach (Chunk Child in Chunk.Children)
                 {
-                    if (IChunk == BeforeChunk)
+                    if (Child == BeforeChunk)
                         yield break;
 
-                    switch (IChunk.Type)
+                    switch (Child.Type)
                     {
                         case Chunk.Types.ParticleSystemFactory:
-                            foreach (Chunk CChunk in FindStoreChunks2(IChunk, BeforeChunk))
-                                yield return CChunk;
+                            foreach (Chunk RawChunk in FindStoreChunks2(Child, BeforeChunk))
+                                yield return RawChunk;
                             break;
 
                         case Chunk.Types.OldFrameController:
-                            foreach (Chunk CChunk in FindStoreChunks2(IChunk, BeforeChunk))
-                                yield return CChunk;
+                            foreach (Chunk RawChunk in FindStoreChunks2(Child, BeforeChunk))
+                                yield return RawChunk;
                             break;
 
                         // Catches every remaining type, so the result is the same as calling
                         // FindStoreChunks2 on each child in order.
                         default:
-                            foreach (Chunk CChunk in FindStoreChunks2(IChunk, BeforeChunk))
-                                yield return CChunk;
+                            foreach (Chunk RawChunk in FindStoreChunks2(Child, BeforeChunk))
+                                yield return RawChunk;
                             break;
                     }
                 }

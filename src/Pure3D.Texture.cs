@@ -773,12 +773,12 @@ namespace DalnoZo.Radical
             /// takes the next line, so a missing or extra line shifts every later field. At end of
             /// stream ReadLine returns null and the following Trim throws.
             /// </summary>
-            public void ReadPure3DNames(StreamReader sr)
+            public void ReadPure3DNames(StreamReader Reader)
             {
                 string TempString;
                 int TempInt;
 
-                TempString = sr.ReadLine().Trim();
+                TempString = Reader.ReadLine().Trim();
                 // The value is the number between the first "[" and the first "]", and the member
                 // name after the colon is ignored. Example: "Texture name & properties[1]:
                 // Billboard" gives "1", which is Names.Billboard. A missing bracket or non-numeric
@@ -786,24 +786,24 @@ namespace DalnoZo.Radical
                 // without a check.
                 Name = (Names)int.Parse(TempString.Substring(TempString.IndexOf("[") + 1, TempString.IndexOf("]") - TempString.IndexOf("[") - 1));
 
-                TempString = sr.ReadLine().Trim();
+                TempString = Reader.ReadLine().Trim();
                 // Parsed the same way as the name: the bracketed number decides the format, and
                 // the text after it is ignored.
                 ColourFormat = (ColourFormats)int.Parse(TempString.Substring(TempString.IndexOf("[") + 1, TempString.IndexOf("]") - TempString.IndexOf("[") - 1));
 
-                TempString = DataStaticOffsetToPure3DString(sr.ReadLine().Trim());
+                TempString = DataStaticOffsetToPure3DString(Reader.ReadLine().Trim());
                 // The TryParse result is ignored, so a malformed offset quietly becomes 0 here,
                 // while the bracketed fields throw instead.
                 int.TryParse(TempString, out TempInt);
                 DataStaticOffset = TempInt;
 
-                TempString = sr.ReadLine().Trim();
+                TempString = Reader.ReadLine().Trim();
                 // Uses the same bracket parsing as the name and colour format lines.
                 InGameFormat = (InGameFormats)int.Parse(TempString.Substring(TempString.IndexOf("[") + 1, TempString.IndexOf("]") - TempString.IndexOf("[") - 1));
 
                 // Example: "Index of chunk this Pure3D texture belongs to: 7" becomes "7" after
                 // the label and ": " are stripped.
-                TempString = ChunkIndexToPure3DString(sr.ReadLine().Trim());
+                TempString = ChunkIndexToPure3DString(Reader.ReadLine().Trim());
                 ChunkIndex = UInt32.Parse(TempString);
             }
 
@@ -813,28 +813,23 @@ namespace DalnoZo.Radical
             /// DXT_3". Enum.ToString writes the plain number when a value has no member name, and
             /// the reader only uses the bracketed part anyway.
             /// </summary>
-            public void WritePure3DNames(StreamWriter sr)
+            public void WritePure3DNames(StreamWriter Writer)
             {
-                string TempString;
-
                 // The bracketed number is what ReadPure3DNames parses back; the name after ": " is
                 // there only for a human reader.
-                TempString = NamePure3DString() + "[" + (int)Name + "]: " + Name;
-                sr.WriteLine(TempString);
+                Writer.WriteLine(NamePure3DString() + "[" + (int)Name + "]: " + Name);
 
-                TempString = ColourFormatPure3DString() + "[" + (int)ColourFormat + "]: " + ColourFormat;
-                sr.WriteLine(TempString);
+                Writer.WriteLine(ColourFormatPure3DString() + "[" + (int)ColourFormat + "]: " + ColourFormat);
 
                 // Offset and chunk-index lines have no brackets, so reading them back relies on
                 // stripping the label plus ": ".
-                sr.WriteLine(DataStaticOffsetPure3DString() + ": " + DataStaticOffset);
+                Writer.WriteLine(DataStaticOffsetPure3DString() + ": " + DataStaticOffset);
 
-                TempString = InGameFormatPure3DString() + "[" + (int)InGameFormat + "]: " + InGameFormat;
-                sr.WriteLine(TempString);
+                Writer.WriteLine(InGameFormatPure3DString() + "[" + (int)InGameFormat + "]: " + InGameFormat);
 
                 // The reader's UInt32.Parse accepts this value back, because it is written as
                 // plain unsigned digits.
-                sr.WriteLine(ChunkIndexPure3DString() + ": " + ChunkIndex);
+                Writer.WriteLine(ChunkIndexPure3DString() + ": " + ChunkIndex);
             }
         }
 

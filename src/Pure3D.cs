@@ -144,8 +144,8 @@ namespace DalnoZo.Radical
 
             public string GetName()
             {
-                var ShaderData = Data2 as OldPrimGroupData;
-                if (ShaderData != null) return ShaderData.ShaderName;
+                var PrimGroupData = Data2 as OldPrimGroupData;
+                if (PrimGroupData != null) return PrimGroupData.ShaderName;
 
                 var NamedData = Data2 as INamedData;
                 if (NamedData != null) return NamedData.GetName();
@@ -240,9 +240,9 @@ namespace DalnoZo.Radical
                 //If physics object is a child of instance static physics, total length and data length is total len.
                 if (Type == Types.PhysicsObject && ParentType == Types.InstStatPhys)
                 {
-                    long tl = GetLength();
-                    Utility.Write(Writer, (uint)tl, BigEndian);
-                    Utility.Write(Writer, (uint)tl, BigEndian);
+                    long TotalLength = GetLength();
+                    Utility.Write(Writer, (uint)TotalLength, BigEndian);
+                    Utility.Write(Writer, (uint)TotalLength, BigEndian);
 
                 }
                 else

@@ -534,12 +534,12 @@ namespace DalnoZo.Radical
                         if( BigEndian )
                         {
                             byte[] Buffer = new byte[Length * 4];
-                            byte[] Buffer2 = new byte[4];
+                            byte[] Word = new byte[4];
                             for( int i = 0; i < Length; i++ )
                             {
-                                Reader.BaseStream.Read( Buffer2, 0, 4 );
-                                Array.Reverse( Buffer2 );
-                                Array.Copy( Buffer2, 0, Buffer, i * 4, 4 );
+                                Reader.BaseStream.Read( Word, 0, 4 );
+                                Array.Reverse( Word );
+                                Array.Copy( Word, 0, Buffer, i * 4, 4 );
                             }
                             return Buffer;
                         }

@@ -99,7 +99,7 @@ namespace DalnoZo
 
 		public static void Write(BinaryWriter Writer, int Value, bool BigEndian)
 		{
-			Writer.Write(BigEndian ? (int)IPAddress.HostToNetworkOrder(Value) : Value);
+			Writer.Write(BigEndian ? IPAddress.HostToNetworkOrder(Value) : Value);
 		}
 
 		public static void Write(BinaryWriter Writer, ushort Value, bool BigEndian)
@@ -109,7 +109,7 @@ namespace DalnoZo
 
 		public static void Write(BinaryWriter Writer, short Value, bool BigEndian)
 		{
-			Writer.Write(BigEndian ? (short)IPAddress.HostToNetworkOrder(Value) : Value);
+			Writer.Write(BigEndian ? IPAddress.HostToNetworkOrder(Value) : Value);
 		}
 
 		public static void Write(BinaryWriter Writer, float Value, bool BigEndian)
@@ -347,14 +347,14 @@ namespace DalnoZo
 		}
 
 		[DllImport("comdlg32.dll", EntryPoint = "GetFileTitle")]
-		static extern int GetFileTitle2(string lpszFile, StringBuilder lpszTitle, int cbBuf);
+		static extern int NativeGetFileTitle(string lpszFile, StringBuilder lpszTitle, int cbBuf);
 
 		public static string GetFileTitle(string Path)
 		{
 			try
 			{
-				StringBuilder Builder = new StringBuilder(GetFileTitle2(Path, null, 0));
-				GetFileTitle2(Path, Builder, Builder.Capacity);
+				StringBuilder Builder = new StringBuilder(NativeGetFileTitle(Path, null, 0));
+				NativeGetFileTitle(Path, Builder, Builder.Capacity);
 				return Builder.ToString();
 			}
 			catch (EntryPointNotFoundException)
@@ -563,7 +563,7 @@ namespace DalnoZo
 			IntPtr handle;
 			try
 			{
-				handle = GetActiveWindow2();
+				handle = NativeGetActiveWindow();
 			}
 			catch (EntryPointNotFoundException)
 			{
@@ -577,6 +577,6 @@ namespace DalnoZo
 		}
 
 		[DllImport("user32.dll", EntryPoint = "GetActiveWindow", ExactSpelling = true, CharSet = CharSet.Auto)]
-		private static extern IntPtr GetActiveWindow2();
+		private static extern IntPtr NativeGetActiveWindow();
 	}
 }
